@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class creditsDissapear : MonoBehaviour {
+ public GameObject creditObject;
+public void disaapear(){
+creditObject.SetActive(true);
+
+  }
+}

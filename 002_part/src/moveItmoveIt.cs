@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class moveItmoveIt : MonoBehaviour {
+	
+	public Transform target;
+	public float speed;
+
+	
+	// Update is called once per frame
+	void Update () {
+		
+		// The target's z becomes the y of vTarget, and z is left at 0.
+		Vector3 vTarget = new Vector3(target.position.x, target.position.z);
+		transform.position = Vector3.MoveTowards(transform.position,vTarget,speed * Time.deltaTime);
+		
+		// The component disables itself after one step, so each enable moves it at most speed ×
+		// deltaTime.
+		gameObject.GetComponent<moveItmoveIt>().enabled = false;
+	}
+}
