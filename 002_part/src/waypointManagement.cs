@@ -263,6 +263,8 @@ public class waypointManagement : MonoBehaviour {
 	{
 		Stack<int> wayPoints = new Stack<int>();
 		int currentNode = startPoint;
+		//start and end on the same node: the path is that node alone
+		if (startPoint == endPoint) { wayPoints.Push(startPoint); return wayPoints; }
 		
 		pathNodeSet openNodes = new pathNodeSet ();
 		pathNodeSet closedNodes = new pathNodeSet ();

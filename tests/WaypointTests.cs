@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class WaypointTests : EngineTest
+{
+    static GameObject Wall(Vector3 center, Vector3 size, int layer)
+    {
+        GameObject wall = Obj("Wall");
+        wall.layer = layer;
+        wall.transform.position = center;
+        wall.AddComponent<BoxCollider>().size = size;
+        return wall;
+    }
+
+    [Fact]
+    public void PathsGoAroundWallsAndTheClosestNodeIsAVisibleOne()
+    {
+        waypointManagement paths = null;
+        Host.BuildScene(() =>
+        {
+            foreach (int x in new[] { 0, 2, 4 })
+                foreach (int z in new[] { 0, 2, 4 })
+                    if (x != 2 || z == 4) Obj("Node" + x + z).tag = "Waypoint";
+            foreach (GameObject node in GameObject.FindGameObjectsWithTag("Waypoint"))
+                node.transform.position = new Vector3(node.name[4] - '0', 0, node.name[5] - '0');
+            Wall(new Vector3(2, 0, 1), new Vector3(0.5f, 2, 4.4f), 8);
+            Wall(new Vector3(0, 0, 1.5f), new Vector3(1, 2, 0.2f), 8);
+            paths = Add<waypointManagement>("Paths");
+            paths.preGeneratedWaypoints = true;
+            paths.connectDistance = 2;
+        });
+        Host.Frame();
+
+        Vector3[] path = paths.getPath(new Vector3(0, 0, -0.5f), new Vector3(4, 0, -0.5f)).ToArray();
+        Assert.Equal(new[] { new Vector3(0, 0, -0.5f), new Vector3(0, 0, 0), new Vector3(0, 0, 2), new Vector3(0, 0, 4),
+            new Vector3(2, 0, 4), new Vector3(4, 0, 4), new Vector3(4, 0, 2), new Vector3(4, 0, 0), new Vector3(4, 0, -0.5f) }, path);
+
+        Assert.Equal(new[] { new Vector3(4, 0, 3.5f), new Vector3(4, 0, 4), new Vector3(4.5f, 0, 4) }, paths.getPath(new Vector3(4, 0, 3.5f), new Vector3(4.5f, 0, 4)));
+
+        // The nearest node, (0, 0, 2), is behind the small wall.
+        Assert.Equal(new Vector3(0, 0, 0), paths.publicClosestNode(new Vector3(0, 0, 1.1f)));
+
+        Vector3[] wander = paths.wander(new Vector3(0, 0, 0), 3).ToArray();
+        Assert.Equal(Vector3.zero, wander.First());
+        Assert.Equal(3f, wander.Last().magnitude, 3);
+        Assert.True(wander.Last().x >= 0);
+        Vector3[] nodes = paths.waypoints.Select(w => w.transform.position).ToArray();
+        Assert.Contains(paths.randomNode(), nodes);
+    }
+
+    [Fact]
+    public void TheGridFillsItsBoundsUpToTheWallsAndFeedsTheGraph()
+    {
+        waypointManagement paths = null;
+        Host.BuildScene(() =>
+        {
+            GameObject waypoint = Obj("Waypoint");
+            Host.RegisterPrefab("Waypoint", waypoint);
+            wyapointGen grid = Add<wyapointGen>("Grid");
+            grid.minX = grid.minY = -1;
+            grid.maxX = grid.maxY = 9;
+            grid.diameter = 4;
+            grid.waypoint = waypoint.transform;
+            paths = Add<waypointManagement>("Paths");
+            paths.connectDistance = 2;
+            grid.pathController = paths.transform;
+            Wall(new Vector3(2, 0, 4), Vector3.one, 8);
+            Wall(new Vector3(5, 0, 4), new Vector3(0.5f, 2, 20), 9);
+        });
+        Host.Frame();
+
+        var cells = new HashSet<(int, int)>(paths.waypoints.Select(w => (Mathf.RoundToInt(w.transform.position.x), Mathf.RoundToInt(w.transform.position.z))));
+        var expected = new HashSet<(int, int)>(from x in new[] { 0, 2, 4 } from z in new[] { 0, 2, 4, 6, 8 } where (x, z) != (2, 4) select (x, z));
+        Assert.Equal(expected, cells);
+        Assert.Equal(14, paths.waypoints.Length);
+        Assert.Equal(14, paths.connectionsDict.Count);
+        Assert.Equal(3, paths.connectionsDict[0].children.Count);
+    }
+
+    [Fact]
+    public void ReachpointIsTheChildOnTheGivenSide()
+    {
+        ReachpointManager reach = Add<ReachpointManager>("Reach");
+        Assert.Equal(new Vector3(-200, -200, -200), reach.whichSide(Vector3.zero));
+        reach.transform.rotation = Quaternion.Euler(0, 180, 0);
+        Obj("Right", reach.transform).transform.position = new Vector3(1, 0, 0);
+        Obj("Left", reach.transform).transform.position = new Vector3(-1, 0, 0);
+        Assert.Equal(new Vector3(1, 0, 0), reach.whichSide(new Vector3(-5, 0, 0)));
+        Assert.Equal(new Vector3(-1, 0, 0), reach.whichSide(new Vector3(5, 0, 0)));
+    }
+}
