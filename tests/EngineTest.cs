@@ -53,6 +53,11 @@ public abstract class EngineTest
         Host.Frame();
     }
 
+    protected static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.True(expected == actual, "Expected " + expected + ", got " + actual);
+    }
+
     protected static void NoErrors()
     {
         Assert.Empty(Host.Errors);

@@ -123,7 +123,7 @@ namespace UnityEngine
         static float Wrap(float degrees)
         {
             float d = degrees % 360f;
-            if (d < 0) d += 360f;
+            if (d <= 0) d += 360f;
             return d >= 359.9999f ? 0 : d;
         }
 
