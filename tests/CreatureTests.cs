@@ -278,4 +278,70 @@ public class CreatureTests : EngineTest
         Assert.False(jump.testJump);
         Assert.Equal(0f, Vector3.Distance(new Vector3(6, -3, 0), jump.transform.position), 2);
     }
+
+    [Fact]
+    public void EachActionSetsItsAnimationPlaysItsSoundAndReturnsToWalking()
+    {
+        Build(new Vector3(0, 1, 0), () => creeper.enabled = false);
+        aiAnimationController actions = creature.GetComponent<aiAnimationController>();
+        Host.Frame();
+        actions.growl(1);
+        Assert.Equal("Breathing (alt)", Playing);
+        Assert.True(sounds.soundPlayer.loop);
+        Host.Wait(1.1f);
+        Assert.Equal("scampering", Playing);
+        Assert.Equal(0.25f, sounds.soundPlayer.pitch);
+        Assert.True(animator.GetBool("onWalk"));
+
+        actions.startjump();
+        actions.midJump();
+        actions.landJump();
+        Assert.True(new[] { "onJumpDown", "onFalling", "onLanding" }.All(animator.GetBool));
+        Assert.Equal("ThudAgainstGround", Playing);
+        Assert.False(sounds.soundPlayer.loop);
+
+        var attacks = new (Action act, string flag, string sound, string text)[]
+        {
+            (actions.Reach, "onAttackReach", "Swipe (Miss)", "Escape +1"),
+            (actions.backhand, "onAttackBackhand", "Swipe (Hit)", "Hit +1"),
+            (actions.scream, "onPlayerLost", "Growl", null),
+        };
+        foreach (var (act, flag, sound, text) in attacks)
+        {
+            act();
+            Assert.True(animator.GetBool(flag));
+            Assert.False(animator.GetBool("onWalk"));
+            Assert.StartsWith(sound, Playing);
+            if (text != null) Assert.Equal(text, message.text);
+            Host.Wait(1.1f);
+            Assert.False(animator.GetBool(flag));
+            Assert.True(animator.GetBool("onWalk"));
+            Assert.Equal("scampering", Playing);
+        }
+        Assert.Equal(1, aiAnimationController.reachHitCount);
+        Assert.Equal(1, aiAnimationController.backhandCount);
+
+        sounds.playSound("No such sound", false);
+        Assert.Equal("scampering", Playing);
+        sounds.testSound = "Growl2";
+        sounds.test = true;
+        actions.animationSpeed = 2;
+        Host.Frame();
+        Assert.Equal("Growl2", Playing);
+        Assert.False(sounds.test);
+        Assert.Equal(2f, animator.speed);
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheSkinPulsesWhileOnAndStaysOpaqueWhenStopped()
+    {
+        Build(new Vector3(0, 1, 0), () => creeper.enabled = false);
+        float Alpha() { Host.Frame(); return flicker.renderer.material.color.a; }
+        Assert.True(Enumerable.Range(0, 30).Select(i => Alpha()).Distinct().Count() > 3);
+        flicker.stop();
+        Assert.All(Enumerable.Range(0, 30).Select(i => Alpha()), a => Assert.Equal(1f, a));
+        flicker.start();
+        Assert.True(Enumerable.Range(0, 30).Select(i => Alpha()).Distinct().Count() > 3);
+    }
 }

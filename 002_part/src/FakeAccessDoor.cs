@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class FakeAccessDoor : OpsReceiver {
 	
@@ -18,7 +19,7 @@ public class FakeAccessDoor : OpsReceiver {
 		doorisOpen = false;
 	}
 	
-	void doorCycle()
+	IEnumerator doorCycle()
 	{
 		doorIsCycling = true;
 		// Runs the animator at three times normal speed while cycling.
@@ -33,7 +34,8 @@ public class FakeAccessDoor : OpsReceiver {
 					CloseDoor();
 				}
 			}
-			
+			// one pass a frame, so the game runs on while the door cycles
+			yield return null;
 		}
 	}
 	
@@ -57,7 +59,7 @@ public class FakeAccessDoor : OpsReceiver {
 	{
 		if(!doorisOpen)
 		{
-			doorCycle();
+			StartCoroutine(doorCycle());
 		} else
 		{
 			doorIsCycling = false;
