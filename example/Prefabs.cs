@@ -26,4 +26,10 @@ public static class Prefabs
         tile.AddComponent<Tile>().Init(family);
         Host.RegisterPrefab("Tiles/" + name, tile);
     }
+
+    /// <summary>The waypoint that the grid generator copies: an empty object.</summary>
+    public static void RegisterWaypoint()
+    {
+        Host.RegisterPrefab("Waypoint", new GameObject("Waypoint"));
+    }
 }
