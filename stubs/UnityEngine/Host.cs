@@ -211,7 +211,7 @@ namespace UnityEngine
                 foreach (FieldInfo field in t.GetFields(Members))
                 {
                     bool engine = t.Assembly == typeof(Scene).Assembly;
-                    bool serialized = (field.IsPublic && !field.IsNotSerialized) || field.IsDefined(typeof(SerializeField), false);
+                    bool serialized = (field.IsPublic && !field.IsDefined(typeof(NonSerializedAttribute), false)) || field.IsDefined(typeof(SerializeField), false);
                     if (field.IsInitOnly || !(engine || serialized)) continue;
                     object value = Copy(field.GetValue(from), map);
                     if (value != Skip) field.SetValue(to, value);

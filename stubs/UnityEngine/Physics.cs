@@ -84,14 +84,12 @@ namespace UnityEngine
     {
         public RigidbodyConstraints constraints;
         public bool freezeRotation;
-        public bool isKinematic;
-        public bool useGravity = true;
-        public Vector3 velocity;
+        Vector3 velocity;
         bool resting;
 
         internal void Fall(List<Collider> colliders)
         {
-            if (resting || isKinematic || !useGravity || (constraints & RigidbodyConstraints.FreezePositionY) != 0) return;
+            if (resting || (constraints & RigidbodyConstraints.FreezePositionY) != 0) return;
             velocity.y -= 9.81f * Time.deltaTime;
             transform.position += velocity * Time.deltaTime;
             Collider own = GetComponent<Collider>();
@@ -111,15 +109,11 @@ namespace UnityEngine
     {
         public readonly Collider collider;
         public Collision(Collider collider) { this.collider = collider; }
-        public GameObject gameObject { get { return collider.gameObject; } }
     }
 
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
-        public float distance;
-        public Transform transform { get { return collider.transform; } }
     }
 
     public static class LayerMask
@@ -181,7 +175,6 @@ namespace UnityEngine
             return tMin;
         }
 
-        public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, -1); }
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask)
         {
             return Colliders(layerMask).Any(c => Enter(c.bounds, start, end - start) <= 1f);
@@ -198,7 +191,7 @@ namespace UnityEngine
                 if (t.HasValue && t.Value <= best)
                 {
                     best = t.Value;
-                    hitInfo = new RaycastHit { collider = c, distance = t.Value, point = origin + unit * t.Value };
+                    hitInfo = new RaycastHit { collider = c };
                 }
             }
             return hitInfo.collider != null;
