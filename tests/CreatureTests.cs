@@ -29,16 +29,7 @@ public class CreatureTests : EngineTest
             level = Level.Build();
             level.controller.maxIdleTime = level.controller.frostStartTime = 1000;
             level.player.transform.position = new Vector3(9, 0, -9);
-            GameObject waypoint = Obj("Waypoint");
-            Host.RegisterPrefab("Waypoint", waypoint);
-            wyapointGen grid = Add<wyapointGen>("Grid");
-            grid.minX = grid.minY = -30;
-            grid.maxX = grid.maxY = 30;
-            grid.diameter = 6;
-            grid.waypoint = waypoint.transform;
-            waypointManagement paths = Add<waypointManagement>("Paths");
-            paths.connectDistance = 3;
-            grid.pathController = paths.transform;
+            wyapointGen grid = WaypointGrid(-30, 30, 6, 3);
 
             creature = Obj("Creature");
             creature.transform.position = position;
@@ -73,7 +64,7 @@ public class CreatureTests : EngineTest
             creeper.followDistance = 6;
             creeper.attackDistance = 3;
             creeper.aiAnimations = animations;
-            creeper.waypointList = paths;
+            creeper.waypointList = grid.pathController.GetComponent<waypointManagement>();
             creeper.gControl = level.controller;
             creeper.mapArea = grid;
             creeper.flickering = flicker;

@@ -53,6 +53,21 @@ public abstract class EngineTest
         Host.Frame();
     }
 
+    /// <summary>A waypoint grid over the square from min to max, grown from (0, 0), feeding a path graph.</summary>
+    protected static wyapointGen WaypointGrid(int min, int max, int diameter, int connectDistance)
+    {
+        Prefabs.RegisterWaypoint();
+        wyapointGen grid = Add<wyapointGen>("Grid");
+        grid.minX = grid.minY = min;
+        grid.maxX = grid.maxY = max;
+        grid.diameter = diameter;
+        grid.waypoint = ((GameObject)Resources.Load("Waypoint")).transform;
+        waypointManagement paths = Add<waypointManagement>("Paths");
+        paths.connectDistance = connectDistance;
+        grid.pathController = paths.transform;
+        return grid;
+    }
+
     protected static void Near(Vector3 expected, Vector3 actual)
     {
         Assert.True(expected == actual, "Expected " + expected + ", got " + actual);

@@ -56,16 +56,7 @@ public class WaypointTests : EngineTest
         waypointManagement paths = null;
         Host.BuildScene(() =>
         {
-            GameObject waypoint = Obj("Waypoint");
-            Host.RegisterPrefab("Waypoint", waypoint);
-            wyapointGen grid = Add<wyapointGen>("Grid");
-            grid.minX = grid.minY = -1;
-            grid.maxX = grid.maxY = 9;
-            grid.diameter = 4;
-            grid.waypoint = waypoint.transform;
-            paths = Add<waypointManagement>("Paths");
-            paths.connectDistance = 2;
-            grid.pathController = paths.transform;
+            paths = WaypointGrid(-1, 9, 4, 2).pathController.GetComponent<waypointManagement>();
             Wall(new Vector3(2, 0, 4), Vector3.one, 8);
             Wall(new Vector3(5, 0, 4), new Vector3(0.5f, 2, 20), 9);
         });
