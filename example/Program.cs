@@ -10,7 +10,7 @@ using UnityEngine;
 /// </summary>
 public static class Program
 {
-    const string Usage = "commands: frames N | wait SECONDS | key KEY | hold KEY | release KEY | mouse X Y | click | drag X Y | type TEXT | goto X Y Z | show | load N | quit";
+    const string Usage = "commands: frames N | wait SECONDS | key KEY | hold KEY | release KEY | mouse X Y | click | drag X Y | type TEXT | goto X Y Z | screen W H | show | load N | quit";
 
     public static void Main(string[] args)
     {
@@ -73,12 +73,23 @@ public static class Program
                 Host.MouseButton(0, false);
                 Host.Frame();
                 break;
-            case "type": Host.Type(rest.Replace("\\n", "\n").Replace("\\b", "\b")); Host.Frame(); break;
+            case "type":
+                foreach (char character in rest.Replace("\\n", "\n").Replace("\\b", "\b"))
+                {
+                    Host.Type(character.ToString());
+                    Host.Frame();
+                }
+                break;
             case "goto":
                 float[] p = Numbers(rest);
                 GameObject player = GameObject.FindGameObjectWithTag("Player");
                 if (player == null) Console.WriteLine("no player in this level");
                 else { player.transform.position = new Vector3(p[0], p[1], p[2]); Host.Frame(); }
+                break;
+            case "screen":
+                Screen.width = (int)Numbers(rest)[0];
+                Screen.height = (int)Numbers(rest)[1];
+                Host.Frame();
                 break;
             case "show": Show(); break;
             case "load": Application.LoadLevel(int.Parse(rest)); Host.Frame(); break;

@@ -13,7 +13,11 @@ public static class Scenes
     static GameObject Make(string name, Transform parent = null, bool active = true)
     {
         GameObject go = new GameObject(name);
-        if (parent != null) go.transform.parent = parent;
+        if (parent != null)
+        {
+            go.transform.parent = parent;
+            go.transform.localPosition = Vector3.zero;
+        }
         go.SetActive(active);
         return go;
     }
@@ -180,6 +184,10 @@ public static class Scenes
         notes.selectedTexture = Art("area selected");
         notes.xBuffer = notes.yBuffer = 8;
         notes.initialText = "";
+        AutoScale notesScale = notes.gameObject.AddComponent<AutoScale>();
+        notesScale.defaultScreenWidth = 800;
+        notesScale.defaultScreenHeight = 600;
+        notesScale.keepAspectRatio = true;
 
         AutoScale logo = Panel("Logo", 0.9f, 0.5f, 60, 60, screen).gameObject.AddComponent<AutoScale>();
         logo.defaultScreenWidth = 800;
@@ -239,15 +247,17 @@ public static class Scenes
 
     static GameObject Player()
     {
-        GameObject player = Place("Player", new Vector3(200, 1, 0));
+        GameObject player = Place("Player", new Vector3(200, 0, 0));
         player.tag = "Player";
-        player.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
+        BoxCollider body = player.AddComponent<BoxCollider>();
+        body.size = new Vector3(1, 2, 1);
+        body.center = new Vector3(0, 1, 0);
         player.AddComponent<vp_FPInput>();
         player.AddComponent<vp_FPController>();
         player.AddComponent<vp_PlayerDamageHandler>();
         player.AddComponent<scoreCalc>();
         GameObject camera = Make("PlayerCamera", player.transform);
-        camera.transform.localPosition = new Vector3(0, 0.6f, 0);
+        camera.transform.localPosition = new Vector3(0, 1.6f, 0);
         MainCamera(camera);
         camera.AddComponent<vp_FPCamera>();
         camera.AddComponent<FrostEffect>();
@@ -283,7 +293,7 @@ public static class Scenes
         return door.AddComponent<T>();
     }
 
-    /// <summary>The needle jack's panel and its door, and a panel with a fake door.</summary>
+    /// <summary>The needle jack's panel and its door, a panel with a fake door, and a panel with a door of its own.</summary>
     static void Panels()
     {
         NeedleJack needle = Place("NeedleJack", new Vector3(204, 1, 8)).AddComponent<NeedleJack>();
@@ -298,6 +308,8 @@ public static class Scenes
         FakeAccessDoor fake = Door<FakeAccessDoor>("FakeDoor", new Vector3(196, 1, 10));
         fake.gameObject.AddComponent<Animation>();
         OpsPanel("FakePanel", new Vector3(198, 1.6f, 6), fake);
+
+        OpsPanel("DoorPanel", new Vector3(194, 1.6f, 6), Door<AccessDoor>("Door", new Vector3(192, 1, 10)));
     }
 
     /// <summary>A key card that opens one of the lockers, and a key.</summary>
@@ -372,16 +384,16 @@ public static class Scenes
     static void Creature(GameController control)
     {
         wyapointGen grid = Make("WaypointGrid").AddComponent<wyapointGen>();
-        grid.minX = 220;
-        grid.maxX = 260;
-        grid.minY = -20;
-        grid.maxY = 20;
+        grid.minX = 219;
+        grid.maxX = 261;
+        grid.minY = -21;
+        grid.maxY = 21;
         grid.startX = 240;
         grid.startY = 0;
         grid.diameter = 8;
         grid.waypoint = ((GameObject)Resources.Load("Waypoint")).transform;
         waypointManagement paths = Make("WaypointPaths").AddComponent<waypointManagement>();
-        paths.connectDistance = 4;
+        paths.connectDistance = 5;
         grid.pathController = paths.transform;
         GameObject wall = Place("Wall", new Vector3(250, 1, 6), null);
         wall.layer = 8;
@@ -403,7 +415,7 @@ public static class Scenes
         sounds.soundPlayer = creature.AddComponent<AudioSource>();
         guiFade hitText = Text("HitText", "", 0.45f, 0.75f, null, 28).gameObject.AddComponent<guiFade>();
         hitText.fadingObject = Panel("HitFlash", 0.5f, 0.5f, 800, 600, null).gameObject;
-        hitText.fadingObject.SetActive(false);
+        hitText.fadingObject.guiTexture.color = new Color(1, 1, 1, 0);
         aiAnimationController animations = creature.AddComponent<aiAnimationController>();
         animations.aiAnimation = creature.AddComponent<Animator>();
         animations.aiSounds = sounds;
@@ -417,6 +429,7 @@ public static class Scenes
         perspective.npcCamera = eyes.GetComponent<Camera>();
         perspective.playerAnimCtrl = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerAnimationController>();
         perspective.pictureInPicture = true;
+        perspective.keepPlayerCameraEnabled = true;
 
         creeperOverlapS creeper = creature.AddComponent<creeperOverlapS>();
         creeper.attackTime = 1;

@@ -49,7 +49,7 @@ public class CreatureTests : EngineTest
             guiFade gui = Add<guiFade>("HitText");
             message = gui.gameObject.AddComponent<GUIText>();
             gui.fadingObject = Obj("HitSprite");
-            gui.fadingObject.AddComponent<GUITexture>();
+            gui.fadingObject.AddComponent<GUITexture>().color = new Color(1, 1, 1, 0);
             aiAnimationController animations = creature.AddComponent<aiAnimationController>();
             animations.aiAnimation = animator;
             animations.aiSounds = sounds;
@@ -120,6 +120,12 @@ public class CreatureTests : EngineTest
         Assert.False(level.playerCamera.GetComponent<Camera>().enabled);
         Assert.Equal("Breathing (alt)", Playing);
         Assert.Equal(1f, flicker.renderer.material.color.a);
+        // Q held keeps the creature's camera past switchTime, until it is let go.
+        Host.Press(KeyCode.Q);
+        float until = Time.time + 1.5f;
+        Assert.True(Keep(4.5f, () => Time.time > until));
+        Assert.True(npcCamera.activeSelf);
+        Host.Release(KeyCode.Q);
         Assert.True(Keep(4.5f, () => !npcCamera.activeSelf));
 
         vp_PlayerDamageHandler health = level.player.GetComponent<vp_PlayerDamageHandler>();
@@ -131,7 +137,12 @@ public class CreatureTests : EngineTest
         Assert.Equal(1 - level.controller.hitDamage, health.CurrentHealth, 4);
         Assert.True(animator.GetBool("onAttackBackhand"));
         Assert.Equal("Swipe (Hit)", Playing);
+        // The hit flashes: the texture fades in while the message shows, and out when it clears.
+        GUITexture flash = message.GetComponent<guiFade>().fadingObject.guiTexture;
+        Assert.True(Keep(4.5f, () => flash.color.a == 0.25f));
+        Assert.Equal("Hit +1", message.text);
         Assert.True(Keep(4.5f, () => message.text == ""));
+        Assert.True(Keep(4.5f, () => flash.color.a == 0));
 
         level.player.transform.position = Ahead(1, toPlayer);
         Host.Frame();

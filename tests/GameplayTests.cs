@@ -59,16 +59,20 @@ public class GameplayTests : EngineTest
         Press(MakeButton(level.controller.gameObject, "QuitGame"));
         Assert.True(Host.QuitRequested);
         Tap(KeyCode.Escape);
+        aiAnimationController.backhandCount = 2;
         Press(MakeButton(level.controller.gameObject, "ReturnToMainMenu"));
         Assert.Equal(0, Application.loadedLevel);
         Assert.Equal(1, Time.timeScale);
+        // The next level played counts from zero.
+        Host.LoadLevel(1);
+        Host.Frame();
+        Assert.Equal(0f, level.player.GetComponent<scoreCalc>().score);
         NoErrors();
     }
 
     [Fact]
     public void TheCountdownShowsTheWatchThenItsPromptAndCountsDown()
     {
-        foreach (int seen in new[] { 0, 1, 2, 3, 5 }) PlayerPrefs.SetInt("ShowPrompt" + seen, 0);
         Build();
         Host.Wait(2.5f);
         level.controller.StartTimer(20);
@@ -77,10 +81,11 @@ public class GameplayTests : EngineTest
         Assert.False(level.watch.activeSelf);
         Assert.Equal(0f, level.prompts[4].color.a);
         Host.Wait(1.5f);
+        // The watch prompt takes the screen from the prompt that was on it.
         Assert.True(level.prompts[4].color.a > 0.2f);
         Assert.Equal("0:16", level.timerText.text);
         Host.Wait(4);
-        Assert.True(level.prompts[4].color.a < 0.2f);
+        Assert.All(level.prompts, p => Assert.True(p.color.a < 0.2f));
         Host.Wait(13);
         Assert.Equal(0f, level.controller.timerScore);
         Assert.Equal("0:00", level.timerText.text);
@@ -302,6 +307,8 @@ public class GameplayTests : EngineTest
     public void PromptsComeInOrderEachDismissedByItsKeyAndOnlyOnceUnlessAlwaysShown()
     {
         Build();
+        // A key pressed before its prompt shows does not dismiss it.
+        Tap(KeyCode.W);
         var order = new[] { (KeyCode.W, 0), (KeyCode.C, 1), (KeyCode.Space, 2), (KeyCode.LeftShift, 3), (KeyCode.Q, 5) };
         foreach (var (key, index) in order)
         {

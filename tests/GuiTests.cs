@@ -305,13 +305,14 @@ public class GuiTests : EngineTest
         Near(new Vector3(2, 2, 1), title.transform.localScale);
         Assert.Equal(40, text.fontSize);
         Near(new Vector3(0.5f, 0.9f, 0), title.transform.position);
-        Assert.Equal(-100f, text.pixelOffset.x, 3);
+        Assert.Equal(-50f, text.pixelOffset.x, 3);
 
         Screen.width = 1600;
+        Screen.height = 1200;
         Host.Frame();
-        Near(new Vector3(1, 1, 1), title.transform.localScale);
-        Assert.Equal(20, text.fontSize);
-        Assert.Equal(-25f, text.pixelOffset.x, 3);
+        Near(new Vector3(4, 4, 1), title.transform.localScale);
+        Assert.Equal(80, text.fontSize);
+        Assert.Equal(-100f, text.pixelOffset.x, 3);
 
         Assert.Equal(new Vector3(1, 1, 1), unset.transform.localScale);
         Assert.Single(Host.Errors, "Error: Please assign default scale values to Unset (AutoScaleGUIText.js)");

@@ -97,7 +97,7 @@ public class TriggerTests : EngineTest
             mover.enabled = false;
             mover.speed = 6;
             mover.target = Obj("ChairTarget").transform;
-            mover.target.position = new Vector3(10, 5, 0);
+            mover.target.position = new Vector3(0, 5, 10);
             surprise.movingObjects = new[] { mover.gameObject };
             dropped = Held("Lamp", new Vector3(0, 10, 10));
             surprise.droppingObjects = new[] { dropped.gameObject };
@@ -108,11 +108,12 @@ public class TriggerTests : EngineTest
         Assert.Equal(RigidbodyConstraints.None, dropped.constraints);
         Assert.False(surprise.gameObject.activeSelf);
 
+        // It heads for the target's x and z at its own height.
         Host.Frame();
-        Assert.Equal(0.1f, mover.transform.position.x, 3);
+        Near(new Vector3(0, 0, 0.1f), mover.transform.position);
         Assert.False(mover.enabled);
         Host.Frame();
-        Assert.Equal(0.1f, mover.transform.position.x, 3);
+        Near(new Vector3(0, 0, 0.1f), mover.transform.position);
         Assert.True(dropped.transform.position.y < 10);
     }
 
@@ -229,6 +230,11 @@ public class TriggerTests : EngineTest
         Assert.True(panel.interactScreen.activeSelf);
         Assert.True(card.gameObject.activeSelf);
         Assert.True(key.gameObject.activeSelf);
+        // While the game is paused a click uses nothing.
+        Tap(KeyCode.Escape);
+        ClickFacing(0);
+        Assert.True(panel.interactScreen.activeSelf);
+        Tap(KeyCode.Escape);
 
         ClickFacing(0);
         Assert.False(panel.interactScreen.activeSelf);

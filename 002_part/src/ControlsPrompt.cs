@@ -28,6 +28,10 @@ public class ControlsPrompt : MonoBehaviour {
 	/// wait for its key.
 	/// </summary>
 	private bool readyToShowPrompt;
+	/// <summary>
+	/// True while the current prompt is on screen; only then does its key dismiss it.
+	/// </summary>
+	private bool promptShown;
 
 	// Use this for initialization
 	void Start () 
@@ -65,11 +69,17 @@ public class ControlsPrompt : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Jumps straight to E whatever prompt is showing, without fading it out.
+	/// Jumps straight to E: the prompt on screen fades out and E shows at once.
 	/// </summary>
 	public void ShowWatchPrompt()
 	{
+		if(promptShown)
+		{
+			FadeGUITextureOut(commandDisplay[currentPrompt]);
+		}
+		promptShown = false;
 		currentPrompt = PROMPT_E;
+		readyToShowPrompt = true;
 	}
 	
 	public void DismissCurrentPrompt()
@@ -84,7 +94,7 @@ public class ControlsPrompt : MonoBehaviour {
 	{	
 		currentPrompt = prompt;
 		
-		if(readyToShowPrompt)
+		if(readyToShowPrompt && !promptShown)
 		{
 			if(! showEveryTime)
 			{
@@ -104,7 +114,8 @@ public class ControlsPrompt : MonoBehaviour {
 		
 			FadeGUITextureIn(commandDisplay[currentPrompt]);
 			readyToShowPrompt = false;
-		} else if(Input.GetKeyDown(dismissKey)) {
+			promptShown = true;
+		} else if(promptShown && Input.GetKeyDown(dismissKey)) {
 			DismissPrompt(prompt, nextPrompt);		
 		}
 	}
@@ -116,6 +127,7 @@ public class ControlsPrompt : MonoBehaviour {
 		{
 			FadeGUITextureOut(commandDisplay[currentPrompt]);
 		}
+		promptShown = false;
 		// Every dismissal restarts the gap before the next prompt can appear.
 		StartCoroutine(WaitToEnablePrompt(delayBetweenPrompts));
 		currentPrompt = nextPrompt;		

@@ -49,6 +49,9 @@ public class GameController : MonoBehaviour {
 		// Collected once at start, so AudioSources created later are not muted by pause().
 		sounds = FindObjectsOfType<AudioSource>();
 		startTime = Time.time;
+		// Each level played counts its own hits and escapes.
+		aiAnimationController.backhandCount = 0;
+		aiAnimationController.reachHitCount = 0;
         player = GameObject.FindGameObjectWithTag("Player");
         enableMouse = player.GetComponent<vp_FPInput>();
 		aiBlockers = GameObject.FindGameObjectsWithTag("aiBlocker");

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// On the player: a left click uses what the player's camera looks at within reach, activating a
-/// panel or picking up a card or key.
+/// panel or picking up a card or key. While the game is paused a click uses nothing.
 /// </summary>
 public class PlayerInteraction : MonoBehaviour {
 
@@ -12,7 +12,7 @@ public class PlayerInteraction : MonoBehaviour {
 	void Update () 
 	{
 		RaycastHit hit;
-		if(Input.GetMouseButtonDown(0) && Physics.Raycast(playerCamera.transform.position, playerCamera.transform.forward, out hit, reach))
+		if(Time.timeScale > 0 && Input.GetMouseButtonDown(0) && Physics.Raycast(playerCamera.transform.position, playerCamera.transform.forward, out hit, reach))
 		{
 			hit.collider.SendMessage("Activate", SendMessageOptions.DontRequireReceiver);
 			hit.collider.SendMessage("PickUp", SendMessageOptions.DontRequireReceiver);

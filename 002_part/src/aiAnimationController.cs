@@ -21,8 +21,8 @@ public class aiAnimationController : MonoBehaviour {
 	public float endDelay = 3;
 
     /// <summary>
-    /// Static, so the counts are shared by all creatures and kept across level loads until
-    /// GameController clears them.
+    /// Static, so the counts are shared by all creatures; GameController clears them when a level
+    /// starts.
     /// </summary>
     public static int backhandCount;
     public static int reachHitCount;

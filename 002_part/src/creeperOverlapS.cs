@@ -220,10 +220,11 @@ public class creeperOverlapS : MonoBehaviour {
 	//reset camera after CS
 	private IEnumerator switchBack () {
 		yield return new WaitForSeconds( switchTime );
-		// While Q is held, the NPC camera stays on past switchTime.
-		if(releaseCamera){
-			gameObject.GetComponent<SwitchPerspective>().SwitchBackToPlayer();
+		// While Q is held, the NPC camera stays on past switchTime, until Q is let go.
+		while(!releaseCamera){
+			yield return null;
 		}
+		gameObject.GetComponent<SwitchPerspective>().SwitchBackToPlayer();
 	}
 	
 	private IEnumerator lostPlayer () {

@@ -9,8 +9,8 @@ public class moveItmoveIt : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		// The target's z becomes the y of vTarget, and z is left at 0.
-		Vector3 vTarget = new Vector3(target.position.x, target.position.z);
+		// It heads for the target's x and z at its own height.
+		Vector3 vTarget = new Vector3(target.position.x, transform.position.y, target.position.z);
 		transform.position = Vector3.MoveTowards(transform.position,vTarget,speed * Time.deltaTime);
 		
 		// The component disables itself after one step, so each enable moves it at most speed ×

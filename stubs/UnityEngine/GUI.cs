@@ -64,12 +64,15 @@ namespace UnityEngine
         public Vector2 pixelOffset;
         public Color color = Color.white;
 
-        /// <summary>Plain monospaced text: a character is half the font size wide, a line the font size high.</summary>
+        /// <summary>
+        /// Plain monospaced pixel-correct text: a character is half the font size wide, a line the font
+        /// size high; the transform's scale plays no part.
+        /// </summary>
         public override Rect GetScreenRect()
         {
-            Vector3 p = transform.position, s = transform.localScale;
+            Vector3 p = transform.position;
             float size = fontSize == 0 ? 16 : fontSize;
-            float charWidth = size / 2 * (s.x != 0 ? s.x : 1), lineHeight = size * (s.y != 0 ? s.y : 1);
+            float charWidth = size / 2, lineHeight = size;
             string[] lines = (text ?? "").Split('\n');
             float width = lines.Max(l => l.Length) * charWidth, height = lines.Length * lineHeight;
             float left = p.x * Screen.width + pixelOffset.x, top = p.y * Screen.height + pixelOffset.y;
