@@ -87,9 +87,10 @@ public class StartTests : EngineTest
 
         // One that starts in reach and finds the player stepped out misses.
         int misses = aiAnimationController.reachHitCount;
+        float afterHit = health.CurrentHealth;
         Follow(1, () => false, 1);
         Assert.True(Follow(5, () => aiAnimationController.reachHitCount > misses));
-        Assert.True(health.CurrentHealth < before);
+        Assert.Equal(afterHit, health.CurrentHealth);
 
         player.transform.position += new Vector3(-40, 0, 0);
         Host.Wait(3);
