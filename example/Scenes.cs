@@ -81,14 +81,14 @@ public static class Scenes
         menu.mainScreen = main;
         menu.otherScreens = new[] { levels, credits, scores, options, loading.gameObject };
 
-        // Each main screen button shows its screen through a creditsDissapear that holds it.
+        // Each main screen button shows its screen through a Loadingscreen whose indicator it is.
         string[] screenNames = { "Play", "Credits", "Scores", "Options" };
         GameObject[] screens = { levels, credits, scores, options };
         for (int i = 0; i < screens.Length; i++)
         {
-            creditsDissapear opener = Make("Open" + screens[i].name).AddComponent<creditsDissapear>();
-            opener.creditObject = screens[i];
-            MakeButton(screenNames[i], 0.15f, 0.8f - 0.1f * i, main.transform, opener.gameObject, "disaapear");
+            Loadingscreen opener = Make("Open" + screens[i].name).AddComponent<Loadingscreen>();
+            opener.loadingscreen = screens[i];
+            MakeButton(screenNames[i], 0.15f, 0.8f - 0.1f * i, main.transform, opener.gameObject, "loadingind");
         }
 
         Loadingscreen loader = controller.AddComponent<Loadingscreen>();
@@ -110,6 +110,9 @@ public static class Scenes
         creditList.bencreditObject = entries[5];
         creditList.coffeecreditObject = entries[6];
         MakeButton("CreditsBack", 0.6f, 0.2f, credits.transform, controller, "returnMain");
+        creditsDissapear closer = Make("CloseCredits").AddComponent<creditsDissapear>();
+        closer.creditObject = credits;
+        MakeButton("CreditsClose", 0.6f, 0.12f, credits.transform, closer.gameObject, "disaapear");
 
         scoreMenu scoreList = controller.AddComponent<scoreMenu>();
         scoreList.mainMenuController = controller;

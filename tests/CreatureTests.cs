@@ -164,6 +164,21 @@ public class CreatureTests : EngineTest
     }
 
     [Fact]
+    public void WithNoPathToThePlayerInSightTheChaseHeadsStraightAtThem()
+    {
+        // The player's nearest node is above their head, out of reach of the grid.
+        Build(new Vector3(0, 1, 0), () => creeper.waypointList.waypointList.Add(Obj("Lone")));
+        GameObject.Find("Lone").transform.position = new Vector3(1, 4, 4);
+        level.player.transform.position = new Vector3(1, 0, 4);
+        Assert.True(RunUntil(level.controller.beingChased));
+        float before = Vector3.Distance(creature.transform.position, level.player.transform.position);
+        Host.Frames(30);
+        Assert.True(level.controller.beingChased());
+        Assert.True(Vector3.Distance(creature.transform.position, level.player.transform.position) < before);
+        NoErrors();
+    }
+
+    [Fact]
     public void TheCameraSwitchesToTheCreatureWithAnInsetOnItsSideAndVeinsWhenHidden()
     {
         Host.NameLayer(8, "Tile");
@@ -221,6 +236,8 @@ public class CreatureTests : EngineTest
         });
         Host.Frames(5);
         Assert.Equal(new Vector3(0, 5, 0), creature.transform.position);
+        Transform body = creature.transform.GetChild(2);
+        Assert.Equal(new Vector3(0, -0.5f, 0), body.localPosition);
         Assert.False(idle.jumpTarget.activeSelf);
 
         level.player.transform.position = new Vector3(0, 3, 2);
@@ -234,6 +251,7 @@ public class CreatureTests : EngineTest
         Host.Wait(1.1f);
         Assert.False(idle.enabled);
         Assert.True(creeper.enabled);
+        Assert.Equal(Vector3.zero, body.localPosition);
         NoErrors();
     }
 

@@ -230,6 +230,7 @@ public class GameplayTests : EngineTest
 
         Host.Wait(11.1f);
         Assert.False(needle.needleOn);
+        Assert.False(needle.GetComponent<Animator>().enabled);
         Assert.True(needle.gasEmitter.enableEmission);
         Assert.False(doorAnimator.GetBool("DoorOpen"));
         Assert.True(panel.interactScreen.activeSelf);

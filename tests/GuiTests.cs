@@ -285,9 +285,23 @@ public class GuiTests : EngineTest
     [Fact]
     public void AutoScaleGUITextFollowsTheScreenAndSitsOnItsAnchor()
     {
-        AutoScaleGUIText title = null, unset = null;
+        AutoScaleGUIText title = null, unset = null, wide = null, tall = null;
         Scene(() =>
         {
+            wide = Add<AutoScaleGUIText>("Wide");
+            tall = Add<AutoScaleGUIText>("Tall");
+            foreach (AutoScaleGUIText scaled in new[] { wide, tall })
+            {
+                scaled.GetComponent<GUIText>().text = "Text";
+                scaled.defaultScaleX = scaled.defaultScaleY = 1;
+                scaled.defaultFontSize = 20;
+            }
+            wide.defaultScreenWidth = 400;
+            wide.defaultScreenHeight = 300;
+            // A portrait design on the wider screen takes the screen's full height.
+            tall.defaultScreenWidth = 400;
+            tall.defaultScreenHeight = 800;
+            tall.keepAspectRatio = true;
             title = Add<AutoScaleGUIText>("Title");
             title.GetComponent<GUIText>().text = "Title";
             title.transform.position = new Vector3(0.5f, 0.5f, 0);
@@ -306,6 +320,8 @@ public class GuiTests : EngineTest
         Assert.Equal(40, text.fontSize);
         Near(new Vector3(0.5f, 0.9f, 0), title.transform.position);
         Assert.Equal(-50f, text.pixelOffset.x, 3);
+        Near(new Vector3(2, 2, 1), wide.transform.localScale);
+        Assert.Equal(15, tall.GetComponent<GUIText>().fontSize);
 
         Screen.width = 1600;
         Screen.height = 1200;
@@ -313,6 +329,11 @@ public class GuiTests : EngineTest
         Near(new Vector3(4, 4, 1), title.transform.localScale);
         Assert.Equal(80, text.fontSize);
         Assert.Equal(-100f, text.pixelOffset.x, 3);
+        Near(new Vector3(4, 4, 1), wide.transform.localScale);
+        Screen.width = 800;
+        Screen.height = 600;
+        Host.Frame();
+        Near(new Vector3(2, 2, 1), wide.transform.localScale);
 
         Assert.Equal(new Vector3(1, 1, 1), unset.transform.localScale);
         Assert.Single(Host.Errors, "Error: Please assign default scale values to Unset (AutoScaleGUIText.js)");

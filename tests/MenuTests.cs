@@ -33,6 +33,9 @@ public class MenuTests : EngineTest
         Assert.All(entries, c => Assert.True(c.activeSelf));
         Assert.False(credits.activeSelf);
         Assert.True(Find("MainScreen").activeSelf);
+        Press("Credits");
+        Press("CreditsClose");
+        Assert.False(credits.activeSelf);
         NoErrors();
     }
 

@@ -107,6 +107,8 @@ public class PathTests : EngineTest
     public void ComingBackToACellReplacesItsTileInPlace()
     {
         PathGenerator path = Lay(7, 6).path;
+        Assert.Same(At(-Size, 0), path.pathTiles[0]);
+        Assert.Equal(-Size, path.pathTiles[0].x);
         Tile old = path.pathTiles[3];
         Vector3 cell = old.transform.position;
         Call(path, "CreateNewTile", cell);
@@ -116,5 +118,10 @@ public class PathTests : EngineTest
         Assert.Equal("Tile4", replaced.name);
         Assert.Equal(replaced, At(cell.x, cell.z));
         Assert.Equal(6, path.pathTiles.Count);
+
+        // A connector's cell, whose tile is not in the path: its new tile joins the path.
+        Vector3 closed = SceneTiles.First(t => t.name.EndsWith("_Close")).transform.position;
+        Call(path, "CreateNewTile", closed);
+        Assert.Contains(At(closed.x, closed.z), path.pathTiles);
     }
 }

@@ -132,6 +132,9 @@ public class TriggerTests : EngineTest
         });
         MovePlayer(Vector3.zero);
         Assert.True(scare.audioScare.audio.isPlaying);
+        Host.Wait(1.9f);
+        Assert.Equal(RigidbodyConstraints.FreezeAll, dropped.constraints);
+        Host.Wait(0.2f);
         Assert.Equal(RigidbodyConstraints.None, dropped.constraints);
         Assert.False(scare.gameObject.activeSelf);
         Host.Frames(10);

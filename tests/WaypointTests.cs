@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -23,10 +24,12 @@ public class WaypointTests : EngineTest
             foreach (int x in new[] { 0, 2, 4 })
                 foreach (int z in new[] { 0, 2, 4 })
                     if (x != 2 || z == 4) Obj("Node" + x + z).tag = "Waypoint";
+            Obj("Node88").tag = "Waypoint";
             foreach (GameObject node in GameObject.FindGameObjectsWithTag("Waypoint"))
                 node.transform.position = new Vector3(node.name[4] - '0', 0, node.name[5] - '0');
             Wall(new Vector3(2, 0, 1), new Vector3(0.5f, 2, 4.4f), 8);
             Wall(new Vector3(0, 0, 1.5f), new Vector3(1, 2, 0.2f), 8);
+            Wall(new Vector3(-1.5f, 0, 4), new Vector3(0.5f, 2, 30), 8);
             paths = Add<waypointManagement>("Paths");
             paths.preGeneratedWaypoints = true;
             paths.connectDistance = 2;
@@ -39,13 +42,16 @@ public class WaypointTests : EngineTest
 
         Assert.Equal(new[] { new Vector3(4, 0, 3.5f), new Vector3(4, 0, 4), new Vector3(4.5f, 0, 4) }, paths.getPath(new Vector3(4, 0, 3.5f), new Vector3(4.5f, 0, 4)));
 
+        // No path: the end's node, (8, 0, 8), has no neighbours, or no node is in sight of the start.
+        Assert.Equal(new[] { new Vector3(0, 0, -0.5f), new Vector3(8, 0, 8.5f) }, paths.getPath(new Vector3(0, 0, -0.5f), new Vector3(8, 0, 8.5f)));
+        Assert.Equal(new[] { new Vector3(-3, 0, 1), Vector3.zero }, paths.getPath(new Vector3(-3, 0, 1), Vector3.zero));
+
         // The nearest node, (0, 0, 2), is behind the small wall.
         Assert.Equal(new Vector3(0, 0, 0), paths.publicClosestNode(new Vector3(0, 0, 1.1f)));
 
         Vector3[] wander = paths.wander(new Vector3(0, 0, 0), 3).ToArray();
         Assert.Equal(Vector3.zero, wander.First());
         Assert.Equal(3f, wander.Last().magnitude, 3);
-        Assert.True(wander.Last().x >= 0);
         Vector3[] nodes = paths.waypoints.Select(w => w.transform.position).ToArray();
         Assert.Contains(paths.randomNode(), nodes);
     }
@@ -68,6 +74,19 @@ public class WaypointTests : EngineTest
         Assert.Equal(14, paths.waypoints.Length);
         Assert.Equal(14, paths.connectionsDict.Count);
         Assert.Equal(3, paths.connectionsDict[0].children.Count);
+
+        // A long strip grows on a thread whose small stack stands in for a far larger grid.
+        Host.BuildScene(() =>
+        {
+            wyapointGen strip = WaypointGrid(0, 0, 2, 1);
+            strip.maxX = 300;
+            strip.minY = -1;
+            paths = strip.pathController.GetComponent<waypointManagement>();
+        });
+        Thread grow = new Thread(Host.Frame, 256 * 1024);
+        grow.Start();
+        grow.Join();
+        Assert.Equal(601, paths.waypoints.Length);
     }
 
     [Fact]
@@ -77,6 +96,7 @@ public class WaypointTests : EngineTest
         Assert.Equal(new Vector3(-200, -200, -200), reach.whichSide(Vector3.zero));
         reach.transform.rotation = Quaternion.Euler(0, 180, 0);
         Obj("Right", reach.transform).transform.position = new Vector3(1, 0, 0);
+        Assert.Equal(new Vector3(1, 0, 0), reach.whichSide(new Vector3(5, 0, 0)));
         Obj("Left", reach.transform).transform.position = new Vector3(-1, 0, 0);
         Assert.Equal(new Vector3(1, 0, 0), reach.whichSide(new Vector3(-5, 0, 0)));
         Assert.Equal(new Vector3(-1, 0, 0), reach.whichSide(new Vector3(5, 0, 0)));

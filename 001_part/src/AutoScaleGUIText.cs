@@ -102,8 +102,8 @@ public class AutoScaleGUIText : MonoBehaviour {
 				width = (int)(Screen.height * aspectRatio);
 				height = (int)(Screen.width / aspectRatio);
 			} else {
-				width = (int)(Screen.height / aspectRatio);
-				height = (int)(Screen.width * aspectRatio);
+				width = (int)(Screen.height * aspectRatio);
+				height = (int)(Screen.width / aspectRatio);
 			}
 			//Fit the area inside the screen
 			if (Screen.width < width) {
@@ -171,14 +171,16 @@ public class AutoScaleGUIText : MonoBehaviour {
 			currentScreenHeight = Screen.height;
 		} else {
 			// Without a kept aspect ratio, the target is the current rect stretched by the change
-			// since the last Scale, e.g. 1280 to 1920 wide gives ratioX 1.5.
+			// since the last Scale, e.g. 1280 to 1920 wide gives ratioX 1.5. A text short of its
+			// target grows by the ratio, and one past it shrinks by it, once: pixel-correct text
+			// keeps its size whatever the scale, so a loop on its rect would never end.
 			Rect targetRect = thisGUIText.GetScreenRect();
 			float ratioX = (float)Screen.width / (float)currentScreenWidth;
 			float ratioY = (float)Screen.height / (float)currentScreenHeight;
 			if (ratioX != 0) targetRect.width = targetRect.width * ratioX;
 			if (ratioY != 0) targetRect.height = targetRect.height * ratioY;
 			if (ratioX > 1) {
-				while (thisGUIText.GetScreenRect().width > targetRect.width) {
+				if (thisGUIText.GetScreenRect().width < targetRect.width) {
 					if (ratioX != 0) {
 						Vector3 scale = thisGUIText.gameObject.transform.localScale;
 						scale.x = thisGUIText.gameObject.transform.localScale.x * ratioX;
@@ -187,16 +189,16 @@ public class AutoScaleGUIText : MonoBehaviour {
 				}
 			}
 			if (ratioX < 1) {
-				while (thisGUIText.GetScreenRect().width < targetRect.width) {
+				if (thisGUIText.GetScreenRect().width > targetRect.width) {
 					if (ratioX != 0) {
 						Vector3 scale = thisGUIText.gameObject.transform.localScale;
-						scale.x = thisGUIText.gameObject.transform.localScale.x * (2 - ratioX);
+						scale.x = thisGUIText.gameObject.transform.localScale.x * ratioX;
 						thisGUIText.gameObject.transform.localScale = scale;
 					}
 				}
 			}
 			if (ratioY > 1) {
-				while (thisGUIText.GetScreenRect().height > targetRect.height) {
+				if (thisGUIText.GetScreenRect().height < targetRect.height) {
 					if (ratioY != 0) {
 						Vector3 scale = thisGUIText.gameObject.transform.localScale;
 						scale.y = thisGUIText.gameObject.transform.localScale.y * ratioY;
@@ -205,10 +207,10 @@ public class AutoScaleGUIText : MonoBehaviour {
 				}
 			}
 			if (ratioY < 1) {
-				while (thisGUIText.GetScreenRect().height < targetRect.height) {
+				if (thisGUIText.GetScreenRect().height > targetRect.height) {
 					if (ratioY != 0) {
 						Vector3 scale = thisGUIText.gameObject.transform.localScale;
-						scale.y = thisGUIText.gameObject.transform.localScale.y * (2 - ratioY);
+						scale.y = thisGUIText.gameObject.transform.localScale.y * ratioY;
 						thisGUIText.gameObject.transform.localScale = scale;
 					}
 				}

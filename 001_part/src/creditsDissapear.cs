@@ -5,7 +5,7 @@ using UnityEngine;
 public class creditsDissapear : MonoBehaviour {
  public GameObject creditObject;
 public void disaapear(){
-creditObject.SetActive(true);
+creditObject.SetActive(false);
 
   }
 }

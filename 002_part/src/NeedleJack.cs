@@ -88,7 +88,7 @@ public class NeedleJack : OpsReceiver {
                     		StartCoroutine(LightDelay(lights[i], (delayBetweenLights * i), false));
 		}
 		// put in needle
-		GetComponent<Animator>().enabled = true;
+		GetComponent<Animator>().enabled = false;
 	
 		//turn on gas
 		gasEmitter.enableEmission = true;

@@ -146,18 +146,15 @@ public class PathGenerator
     {
         // Make initial Tile so we have at least one to build around
         GameObject firstPrefab = GetPrefab("DE");
-        // The Tile read here belongs to the prefab asset, not the spawned instance, so the x and y
-        // set below are written to the asset.
-        Tile tileScript = (Tile)firstPrefab.GetComponent(typeof(Tile));
         // The first tile sits one tile left of the origin, facing right, since the walk starts
         // with comingDirection LEFT.
         GameObject tile = (GameObject)GameObject.Instantiate(firstPrefab, new Vector3(-tileSize, 0, 0), firstPrefab.transform.rotation);
         tile.name = "Tile1";
+        Tile tileScript = (Tile)tile.GetComponent(typeof(Tile));
         
-        // These still hold the float default of 0 here; the start position is only copied in
-        // below.
-        tileScript.x = xPosition;
-        tileScript.y = yPosition;
+        // The spawned tile enters the path with the cell it stands on.
+        tileScript.x = tile.transform.position.x;
+        tileScript.y = tile.transform.position.z;
         pathTiles.Add(tileScript);
         
         xPosition = positionToStart.x;
@@ -387,7 +384,8 @@ public class PathGenerator
                             pathTiles[indexTileToChange] = tileNumber1;
                         }
                         else {
-                            return false;
+                            // The old tile was never in the path, so its replacement joins it.
+                            pathTiles.Add(tileNumber1);
                         }
                         break;
                     case (CreationPhase.FINALIZE):

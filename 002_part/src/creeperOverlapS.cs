@@ -131,11 +131,11 @@ public class creeperOverlapS : MonoBehaviour {
 			action = true;
 		} else {
 			Queue<Vector3> pathway =  waypointList.getPath (fixedPosition, fixedplayer);
-			// The first two nodes are dropped and the third is steered toward. getPath must return
-			// at least three nodes, or Dequeue throws.
+			// The first two nodes are dropped and the third is steered toward. With no path the
+			// queue holds only the two ends, and the player, in sight, is steered toward.
 			pathway.Dequeue();pathway.Dequeue();
 			
-			Vector3 next = pathway.Dequeue();
+			Vector3 next = pathway.Count > 0 ? pathway.Dequeue() : fixedplayer;
 			transform.LookAt( new Vector3(next.x, transform.position.y, next.z));
 			
 			targetRot = transform.rotation;

@@ -25,7 +25,7 @@ public class idleBehaviours : MonoBehaviour {
 
 	void Start () {
 		body = transform.GetChild(2);
-		body.position.Set(0f,-0.5f,0f);
+		body.localPosition = new Vector3(0f,-0.5f,0f);
 		wanderingSystem = gameObject.GetComponent<creeperOverlapS> ();
 		gPlayer = GameObject.FindGameObjectWithTag ("Player").transform;
 		if (jumpStart) {
@@ -99,7 +99,7 @@ public class idleBehaviours : MonoBehaviour {
 
 	IEnumerator beginWandering () {
 		yield return new WaitForSeconds (1f);
-		body.position.Set (0f, 0f, 0f);
+		body.localPosition = new Vector3(0f, 0f, 0f);
 		enabled = false;
 		wanderingSystem.enabled = true;
 	}

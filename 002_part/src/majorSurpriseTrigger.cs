@@ -7,7 +7,8 @@ public class majorSurpriseTrigger : MonoBehaviour {
 	public GameObject audioScare;
 	
 	/// <summary>
-	/// One-shot trigger: only the player fires it, and it then deactivates its own object.
+	/// One-shot trigger: only the player fires it, and once the scare has run it deactivates its
+	/// own object.
 	/// </summary>
 	void OnTriggerEnter( Collider other ){
 		
@@ -17,9 +18,6 @@ public class majorSurpriseTrigger : MonoBehaviour {
 		//Trigger Release Scare
 		ReleaseScare();
 		
-		//deactivate this trigger object
-		this.gameObject.SetActive(false);
-		
 	}
 	
 	private void ReleaseScare(){
@@ -28,6 +26,12 @@ public class majorSurpriseTrigger : MonoBehaviour {
 		
 		StartCoroutine(waitdelay());
 
+	}
+	
+	private IEnumerator waitdelay(){
+		
+		//Waiting for two seconds
+		yield return new WaitForSeconds(2.0f);
 		
 		//Trigger Scene objects to fall
 		foreach(GameObject go in scareObjects){
@@ -35,12 +39,7 @@ public class majorSurpriseTrigger : MonoBehaviour {
 			go.rigidbody.constraints = RigidbodyConstraints.None;
 		}
 		
-
-	}
-	
-	private IEnumerator waitdelay(){
-		
-		//Waiting for two seconds
-		yield return new WaitForSeconds(2.0f);
+		//deactivate this trigger object
+		this.gameObject.SetActive(false);
 	}
 }

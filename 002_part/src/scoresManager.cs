@@ -38,8 +38,9 @@ public class scoresManager : MonoBehaviour
 		{
 			//check scor
 			tempScore = PlayerPrefs.GetFloat("Coffee Infused" + levelName + "score" + i);
-			// A slot holding 0 counts as empty and is always taken.
-			if(tempScore < score || tempScore == 0)
+			// A slot holding 0 counts as empty and is always taken, and once the new score is
+			// placed every slot below takes the score carried down to it.
+			if(tempScore < score || tempScore == 0 || placement > 0)
 			{
 				print (tempScore);
 				print (score);

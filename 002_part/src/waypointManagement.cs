@@ -164,8 +164,8 @@ public class waypointManagement : MonoBehaviour {
 	public Queue<Vector3> wander(Vector3 startLocation,int distance)
 	{
 		
-		// Angle covers only 0 to pi, so the wander target always lies on the +x side of the start.
-		float randAngle = Random.value * Mathf.PI;
+		// Angle covers the full circle, so the wander target lies any way round the start.
+		float randAngle = Random.value * 2f * Mathf.PI;
 		
 		Vector3 newPoint = new Vector3(startLocation.x + distance*Mathf.Sin(randAngle),startLocation.y, startLocation.z + distance*Mathf.Cos(randAngle));
 		
@@ -263,6 +263,8 @@ public class waypointManagement : MonoBehaviour {
 	{
 		Stack<int> wayPoints = new Stack<int>();
 		int currentNode = startPoint;
+		//no node in sight of the start or the end: no path
+		if (startPoint == -1 || endPoint == -1) { return wayPoints; }
 		//start and end on the same node: the path is that node alone
 		if (startPoint == endPoint) { wayPoints.Push(startPoint); return wayPoints; }
 		
@@ -318,6 +320,8 @@ public class waypointManagement : MonoBehaviour {
 			
 			//next node is the cheapest in the open node set
 			currentNode = openNodes.cheapestNode();
+			//open set empty: the end can't be reached, no path
+			if (currentNode == -1) { return wayPoints; }
 		}
 		//add the end node to the stack
 		int endPointNodeIndex = openNodes.nodeExists (currentNode);
